@@ -1,10 +1,6 @@
 using System.Runtime.CompilerServices;
 using System;
 
-using jBL6S1zarCpbYvXPTN;
-using ePpYFSNkg5E2oBwoKoQ;
-using Bi8h1hNilbsadWkKCjH;
-using o0QgGBNDZnOrjanTvUt;
 using System.Drawing.Imaging;
 using System.Drawing;
 
@@ -70,7 +66,7 @@ namespace BitmapConversion2
         		try {
             		for (int i = 0; i < entries.Length; ++i) {
                 		if (!palette.TryAddColor((PixelColor)entries[i])) {
-                    		throw new InvalidOperationException(string.Format((dwXfgrNWS39Ip8yvYTR.ResourceStrings.GetString(124)), i));
+                    		throw new InvalidOperationException(string.Format((ResourceStrings.GetString(124)), i));
                 		}
             		}
         
@@ -100,7 +96,7 @@ namespace BitmapConversion2
                 	}
         
             	default: {
-                		string message = string.Format((dwXfgrNWS39Ip8yvYTR.ResourceStrings.GetString(194)), pixelFormat);
+                		string message = string.Format((ResourceStrings.GetString(194)), pixelFormat);
                     	throw new InvalidOperationException(message);
                 	}
         
@@ -114,7 +110,7 @@ namespace BitmapConversion2
             int width = source.Width;
             for (int row = 0; row < height; ++row) {
                 byte* sourceRow = (byte*)source.Scan0.ToPointer() + row * source.Stride;
-                uint* targetRow = (uint*)target.GetScan0().ToPointer() + row * target.GetStride();
+                uint* targetRow = (uint*)target.GetData().ToPointer() + row * target.GetWordsPerLine();
                 for (int x = 0; x < width; ++x) {
                     byte* pixel = sourceRow + (x << 2);
                     byte blue = *pixel++;
@@ -136,7 +132,7 @@ namespace BitmapConversion2
            	int width = source.Width;
            	for (int row = 0; row < height; ++row) {
                 byte* sourceRow = (byte*)source.Scan0.ToPointer() + row * source.Stride;
-                uint* targetRow = (uint*)target.GetScan0().ToPointer() + row * target.GetStride();
+                uint* targetRow = (uint*)target.GetData().ToPointer() + row * target.GetWordsPerLine();
                 for (int x = 0; x < width; ++x) {
                     byte* pixel = sourceRow + x * 3;
                     byte blue = *pixel++;
@@ -157,7 +153,7 @@ namespace BitmapConversion2
             int width = source.Width;
             for (int row = 0; row < height; ++row) {
                 byte* sourceRow = (byte*)source.Scan0.ToPointer() + row * source.Stride;
-                uint* targetRow = (uint*)target.GetScan0().ToPointer() + row * target.GetStride();
+                uint* targetRow = (uint*)target.GetData().ToPointer() + row * target.GetWordsPerLine();
                 for (int x = 0; x < width; ++x) {
                     byte index = *sourceRow++;
                     PixelBuffer.SetIndex(targetRow, x, index);
@@ -169,10 +165,10 @@ namespace BitmapConversion2
         [MethodImpl(MethodImplOptions.NoInlining)]
         private unsafe void Convert1bppIndexed(BitmapData source, PixelBuffer target) {
            	int height = source.Height;
-           	int byteCount = source.Width / 8;
+           	int byteCount = (source.Width + 7) / 8;
            	for (int row = 0; row < height; ++row) {
                 byte* sourceRow = (byte*)source.Scan0.ToPointer() + row * source.Stride;
-                uint* targetRow = (uint*)target.GetScan0().ToPointer() + row * target.GetStride();
+                uint* targetRow = (uint*)target.GetData().ToPointer() + row * target.GetWordsPerLine();
                 for (int x = 0; x < byteCount; ++x) {
                     byte value = PixelFormats.PixelOperations.GetByte(sourceRow, x);
                     PixelBuffer.SetIndex(targetRow, x, value);

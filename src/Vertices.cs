@@ -1,8 +1,5 @@
 using System.Runtime.CompilerServices;
 
-using F6mmEwPvVaxSIrXyr2;
-using rHNRY0N7LKi9gPEwn71;
-using n0XneONrau0jH6Fo37e;
 
 
 namespace Vertices

@@ -42,7 +42,7 @@ namespace BitmapConversion
                     this.ApplyPalette(image, bitmap);
                 }
 
-                pixels = image.GetPixels();
+                pixels = image.GetPixelBuffer();
                 bitmapData = bitmap.LockBits(
                     new Rectangle(0, 0, bitmap.Width, bitmap.Height),
                     ImageLockMode.WriteOnly,

@@ -1,0 +1,12 @@
+using System.Drawing;
+
+/// <summary>
+/// Makes the native engine's images from bitmaps.
+/// </summary>
+internal static class BitmapAdapter
+{
+    public static ImageData FromBitmap(Bitmap bitmap)
+    {
+        return new BitmapConversion2.BitmapConverter().Convert(bitmap);
+    }
+}

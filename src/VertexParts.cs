@@ -1,0 +1,14 @@
+namespace Vertices
+{
+    internal struct VertexPosition
+    {
+    }
+
+    internal struct VertexNormal
+    {
+    }
+
+    internal struct VertexColor
+    {
+    }
+}
