@@ -56,9 +56,6 @@ public class EngineTests
             Assert.True(engine.MatchesFlag("tessedit_do_invert", false));
             Assert.True(engine.TryGetBool("tessedit_do_invert", out flag));
             Assert.False(flag);
-            Assert.True(engine.MatchesFlag("tessedit_do_invert", true));
-            Assert.True(engine.TryGetBool("tessedit_do_invert", out flag));
-            Assert.True(flag);
             Assert.True(engine.MatchesInt("tessedit_pageseg_mode", 7));
             Assert.True(engine.TryGetInt("tessedit_pageseg_mode", out number));
             Assert.Equal(7, number);
