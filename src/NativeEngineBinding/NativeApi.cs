@@ -20,7 +20,7 @@ internal static class NativeApi
 
     [DllImport(Engine, EntryPoint = "TessBaseAPIInit4")]
     public static extern int InitEngine(HandleRef handle, string dataPath, string language, int mode,
-        IntPtr configs, int configsSize, IntPtr varNames, int varValues, IntPtr varsSize, int setOnlyNonDebugParams);
+        IntPtr configs, int configsSize, IntPtr varNames, IntPtr varValues, UIntPtr varsSize, int setOnlyNonDebugParams);
 
     [DllImport(Engine, EntryPoint = "TessBaseAPISetVariable")]
     public static extern int SetVariable(HandleRef handle, string name, string value);
