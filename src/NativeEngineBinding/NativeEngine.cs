@@ -1,4 +1,3 @@
-#pragma warning restore 1591
 #pragma warning disable 1591, 3021
 using System;
 using System.Security;
@@ -9,8 +8,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 
 namespace NativeEngineBinding {
-#line default
-#line hidden
     
     /// <summary>
     /// This class provides access to the native recognition engine from .NET.
@@ -23,27 +20,16 @@ namespace NativeEngineBinding {
     /// </remarks>
     internal class NativeEngine : global::Disposables.DisposableBase {
         
-#line default
-#line hidden
         private global::System.Runtime.InteropServices.HandleRef handle;
         
-#line default
-#line hidden
         private int activeScans;
         
-#line default
-#line hidden
         private global::ScanMode scanMode;
         
-#line default
-#line hidden
         private global::PriorityLevel priority;
         
-#line default
-#line hidden
         private bool autoPrepare;
         
-#line 18 "EvreVik.OCR.Trial"
         /// <summary>
         /// Creates a new engine.
         /// </summary>
@@ -56,73 +42,60 @@ namespace NativeEngineBinding {
             Initialize(dataPath, language, scanMode);
         }
         
-#line 51 "EvreVik.OCR.Trial"
         /// <summary>
         /// Gets the native engine handle.
         /// </summary>
         /// <returns>The native engine handle.</returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        [global::System.Runtime.CompilerServices.SpecialName()]
         public global::System.Runtime.InteropServices.HandleRef GetNativeHandle() {
             return handle;
         }
         
-#line 66 "EvreVik.OCR.Trial"
         /// <summary>
         /// Gets the text reported by the native engine.
         /// </summary>
         /// <returns>The text reported by the native engine.</returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        [global::System.Runtime.CompilerServices.SpecialName()]
         public string GetErrorText() {
             return global::NativeApi.GetErrorText();
         }
         
-#line 82 "EvreVik.OCR.Trial"
         /// <summary>
         /// Gets the mode passed to the native engine on initialization.
         /// </summary>
         /// <returns>The mode passed to the native engine on initialization.</returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        [global::System.Runtime.CompilerServices.SpecialName()]
         public global::ScanMode GetScanMode() {
             return scanMode;
         }
         
-#line 98 "EvreVik.OCR.Trial"
         /// <summary>
         /// Sets the mode passed to the native engine on initialization.
         /// </summary>
         /// <param name="value">The mode passed to the native engine on initialization.</param>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        [global::System.Runtime.CompilerServices.SpecialName()]
         public void SetScanMode(global::ScanMode value) {
             scanMode = value;
         }
         
-#line 114 "EvreVik.OCR.Trial"
         /// <summary>
         /// Gets the priority level passed to the native engine on each scan.
         /// </summary>
         /// <returns>The priority level passed to the native engine on each scan.</returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        [global::System.Runtime.CompilerServices.SpecialName()]
         public global::PriorityLevel GetPriority() {
             return priority;
         }
         
-#line 131 "EvreVik.OCR.Trial"
         /// <summary>
         /// Sets the priority level passed to the native engine on each scan.
         /// </summary>
         /// <param name="value">The priority level passed to the native engine on each scan.</param>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        [global::System.Runtime.CompilerServices.SpecialName()]
         public void SetPriority(global::PriorityLevel value) {
             priority = value;
         }
         
-#line 143 "EvreVik.OCR.Trial"
         /// <summary>
         /// Gets a value indicating whether images are prepared before they are scanned.
         /// </summary>
@@ -130,23 +103,19 @@ namespace NativeEngineBinding {
         /// 	<c>true</c> if images are prepared before scanning; otherwise, <c>false</c>. Default: <c>true</c>.
         /// </returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        [global::System.Runtime.CompilerServices.SpecialName()]
         public bool GetAutoPrepare() {
             return autoPrepare;
         }
         
-#line 162 "EvreVik.OCR.Trial"
         /// <summary>
         /// Sets whether images are prepared before they are scanned.
         /// </summary>
         /// <param name="value">`true` if images are prepared before scanning; otherwise, `false`. Default: `true`.</param>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        [global::System.Runtime.CompilerServices.SpecialName()]
         public void SetAutoPrepare(bool value) {
             autoPrepare = value;
         }
         
-#line 181 "EvreVik.OCR.Trial"
         /// <summary>
         /// Sets a configuration variable for this engine.
         /// </summary>
@@ -158,7 +127,6 @@ namespace NativeEngineBinding {
             return !(global::NativeApi.SetVariable(handle, key, value) == 0);
         }
         
-#line 202 "EvreVik.OCR.Trial"
         /// <summary>
         /// Sets a configuration variable for this engine.
         /// </summary>
@@ -171,7 +139,6 @@ namespace NativeEngineBinding {
             return !(global::NativeApi.SetVariable(handle, key, text) == 0);
         }
         
-#line 224 "EvreVik.OCR.Trial"
         /// <summary>
         /// Sets a configuration variable for this engine.
         /// </summary>
@@ -184,7 +151,6 @@ namespace NativeEngineBinding {
             return !(global::NativeApi.SetVariable(handle, key, text) == 0);
         }
         
-#line 246 "EvreVik.OCR.Trial"
         /// <summary>
         /// Sets a configuration variable for this engine.
         /// </summary>
@@ -197,7 +163,6 @@ namespace NativeEngineBinding {
             return !(global::NativeApi.SetVariable(handle, key, text) == 0);
         }
         
-#line 270 "EvreVik.OCR.Trial"
         /// <summary>
         /// Sets a configuration variable for this engine through the wide-character entry point.
         /// </summary>
@@ -209,7 +174,6 @@ namespace NativeEngineBinding {
             return !(global::NativeApi.SetVariableWide(handle, key, value) == 0);
         }
         
-#line 286 "EvreVik.OCR.Trial"
         /// <summary>
         /// Gets a configuration variable from this engine.
         /// </summary>
@@ -227,7 +191,6 @@ namespace NativeEngineBinding {
             return false;
         }
         
-#line 308 "EvreVik.OCR.Trial"
         /// <summary>
         /// Gets a configuration variable from this engine.
         /// </summary>
@@ -239,7 +202,6 @@ namespace NativeEngineBinding {
             return !(global::NativeApi.GetIntVariable(handle, key, out value) == 0);
         }
         
-#line 330 "EvreVik.OCR.Trial"
         /// <summary>
         /// Gets a configuration variable from this engine.
         /// </summary>
@@ -251,7 +213,6 @@ namespace NativeEngineBinding {
             return !(global::NativeApi.GetDoubleVariable(handle, key, out value) == 0);
         }
         
-#line 351 "EvreVik.OCR.Trial"
         /// <summary>
         /// Gets a configuration variable from this engine.
         /// </summary>
@@ -264,7 +225,6 @@ namespace NativeEngineBinding {
             return !(value == null);
         }
         
-#line 362 "EvreVik.OCR.Trial"
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void Initialize(string dataPath, string language, global::ScanMode mode) {
             if (!global::System.String.IsNullOrEmpty(dataPath)) {
@@ -279,7 +239,6 @@ namespace NativeEngineBinding {
             }
         }
         
-#line 384 "EvreVik.OCR.Trial"
         /// <summary>
         /// Recognizes the entire dimensions of the specified image.
         /// </summary>
@@ -292,7 +251,6 @@ namespace NativeEngineBinding {
             return ScanImageCore(image, null, new global::Geometry.IntRectangle(0, 0, image.GetWidth(), image.GetHeight()));
         }
         
-#line 397 "EvreVik.OCR.Trial"
         /// <summary>
         /// Recognizes the specified rectangle of the image.
         /// </summary>
@@ -306,7 +264,6 @@ namespace NativeEngineBinding {
             return ScanImageCore(image, null, rectangle);
         }
         
-#line 414 "EvreVik.OCR.Trial"
         /// <summary>
         /// Recognizes the entire dimensions of the specified image; using the specified
         /// options.
@@ -321,7 +278,6 @@ namespace NativeEngineBinding {
             return ScanImageCore(image, options, new global::Geometry.IntRectangle(0, 0, image.GetWidth(), image.GetHeight()));
         }
         
-#line 432 "EvreVik.OCR.Trial"
         /// <summary>
         /// Recognizes the specified rectangle of the image; using the specified options.
         /// </summary>
@@ -366,7 +322,6 @@ namespace NativeEngineBinding {
             return result;
         }
         
-#line 541 "EvreVik.OCR.Trial"
         /// <summary>
         /// Recognizes the entire dimensions of the specified image.
         /// </summary>
@@ -379,7 +334,6 @@ namespace NativeEngineBinding {
             return ScanBitmapWithRegion(image, new global::Geometry.IntRectangle(0, 0, image.Width, image.Height));
         }
         
-#line 554 "EvreVik.OCR.Trial"
         /// <summary>
         /// Recognizes the entire dimensions of the specified image; using the specified options.
         /// </summary>
@@ -393,7 +347,6 @@ namespace NativeEngineBinding {
             return ScanBitmapCore(image, options, new global::Geometry.IntRectangle(0, 0, image.Width, image.Height));
         }
         
-#line 571 "EvreVik.OCR.Trial"
         /// <summary>
         /// Recognizes the specified rectangle of the image.
         /// </summary>
@@ -407,7 +360,6 @@ namespace NativeEngineBinding {
             return ScanBitmapCore(image, null, rectangle);
         }
         
-#line 590 "EvreVik.OCR.Trial"
         /// <summary>
         /// Recognizes the specified rectangle of the image; using the specified options.
         /// </summary>
@@ -424,7 +376,6 @@ namespace NativeEngineBinding {
             }
         }
         
-#line 609 "EvreVik.OCR.Trial"
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void Dispose(bool disposing) {
             if ((handle.Handle != global::System.IntPtr.Zero)) {
@@ -433,7 +384,6 @@ namespace NativeEngineBinding {
             }
         }
         
-#line 624 "EvreVik.OCR.Trial"
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void OnResultDisposed(object sender, global::System.EventArgs e) {
             activeScans--;
