@@ -120,9 +120,9 @@ internal static class NativeApi
     public static extern int pixcmapGetRGBA32(IntPtr colormap, int index, out uint value);
 
     /// <summary>
-    /// Gets the text that the engine reports without a handle: its version.
+    /// Gets the version of the native engine.
     /// </summary>
-    public static string GetErrorText()
+    public static string GetVersion()
     {
         return ReadText(TessVersion());
     }

@@ -52,12 +52,12 @@ namespace NativeEngineBinding {
         }
         
         /// <summary>
-        /// Gets the text reported by the native engine.
+        /// Gets the version reported by the native engine.
         /// </summary>
-        /// <returns>The text reported by the native engine.</returns>
+        /// <returns>The version reported by the native engine.</returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public string GetErrorText() {
-            return global::NativeApi.GetErrorText();
+        public string GetVersion() {
+            return global::NativeApi.GetVersion();
         }
         
         /// <summary>
@@ -123,7 +123,7 @@ namespace NativeEngineBinding {
         /// <param name="value">Value to set.</param>
         /// <returns>`true` if the engine accepted the value; otherwise, `false`.</returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public bool Matches(string key, string value) {
+        public bool SetVariable(string key, string value) {
             return !(global::NativeApi.SetVariable(handle, key, value) == 0);
         }
         
@@ -134,7 +134,7 @@ namespace NativeEngineBinding {
         /// <param name="value">Value to set.</param>
         /// <returns>`true` if the engine accepted the value; otherwise, `false`.</returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public bool MatchesFlag(string key, bool value) {
+        public bool SetBoolVariable(string key, bool value) {
             string text = value ? global::ResourceStrings.GetString(3674) : global::ResourceStrings.GetString(3660);
             return !(global::NativeApi.SetVariable(handle, key, text) == 0);
         }
@@ -146,7 +146,7 @@ namespace NativeEngineBinding {
         /// <param name="value">Value to set.</param>
         /// <returns>`true` if the engine accepted the value; otherwise, `false`.</returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public bool MatchesInt(string key, int value) {
+        public bool SetIntVariable(string key, int value) {
             string text = value.ToString(global::ResourceStrings.GetString(3686), global::System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
             return !(global::NativeApi.SetVariable(handle, key, text) == 0);
         }
@@ -158,7 +158,7 @@ namespace NativeEngineBinding {
         /// <param name="value">Value to set.</param>
         /// <returns>`true` if the engine accepted the value; otherwise, `false`.</returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public bool MatchesDouble(string key, double value) {
+        public bool SetDoubleVariable(string key, double value) {
             string text = value.ToString(global::ResourceStrings.GetString(3692), global::System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
             return !(global::NativeApi.SetVariable(handle, key, text) == 0);
         }
@@ -170,7 +170,7 @@ namespace NativeEngineBinding {
         /// <param name="value">Value to set.</param>
         /// <returns>`true` if the engine accepted the value; otherwise, `false`.</returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public bool MatchesWide(string key, string value) {
+        public bool SetVariableWide(string key, string value) {
             return !(global::NativeApi.SetVariableWide(handle, key, value) == 0);
         }
         

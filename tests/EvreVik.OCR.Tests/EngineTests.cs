@@ -53,23 +53,23 @@ public class EngineTests
             int number;
             double real;
             string text;
-            Assert.True(engine.MatchesFlag("tessedit_do_invert", false));
+            Assert.True(engine.SetBoolVariable("tessedit_do_invert", false));
             Assert.True(engine.TryGetBool("tessedit_do_invert", out flag));
             Assert.False(flag);
-            Assert.True(engine.MatchesInt("tessedit_pageseg_mode", 7));
+            Assert.True(engine.SetIntVariable("tessedit_pageseg_mode", 7));
             Assert.True(engine.TryGetInt("tessedit_pageseg_mode", out number));
             Assert.Equal(7, number);
-            Assert.True(engine.MatchesDouble("textord_noise_area_ratio", 0.125));
+            Assert.True(engine.SetDoubleVariable("textord_noise_area_ratio", 0.125));
             Assert.True(engine.TryGetDouble("textord_noise_area_ratio", out real));
             Assert.Equal(0.125, real);
-            Assert.True(engine.Matches("tessedit_char_blacklist", "xyz"));
+            Assert.True(engine.SetVariable("tessedit_char_blacklist", "xyz"));
             Assert.True(engine.TryGetString("tessedit_char_blacklist", out text));
             Assert.Equal("xyz", text);
-            Assert.True(engine.MatchesWide("tessedit_char_whitelist", "äöü€"));
+            Assert.True(engine.SetVariableWide("tessedit_char_whitelist", "äöü€"));
             Assert.True(engine.TryGetString("tessedit_char_whitelist", out text));
             Assert.Equal("äöü€", text);
 
-            Assert.False(engine.Matches("no_such_variable", "1"));
+            Assert.False(engine.SetVariable("no_such_variable", "1"));
             Assert.False(engine.TryGetBool("no_such_variable", out flag));
             Assert.False(engine.TryGetInt("no_such_variable", out number));
             Assert.False(engine.TryGetDouble("no_such_variable", out real));
@@ -91,7 +91,7 @@ public class EngineTests
             int level;
             Assert.True(engine.TryGetInt("log_level", out level));
             Assert.Equal((int)engine.GetPriority(), level);
-            Assert.StartsWith("5.", engine.GetErrorText());
+            Assert.StartsWith("5.", engine.GetVersion());
         }
     }
 
