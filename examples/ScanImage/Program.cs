@@ -25,8 +25,8 @@ internal static class Program
             using (ScanResult result = engine.ScanBitmap(bitmap))
             using (NativeHandleWrapper found = result.GetResults())
             {
-                Console.Write(found.Describe(Query.Block));
-                Console.WriteLine("confidence: {0:F1}", found.Measure(Query.Block));
+                Console.Write(found.GetText(Query.Block));
+                Console.WriteLine("confidence: {0:F1}", found.GetConfidence(Query.Block));
             }
 
             return 0;

@@ -63,7 +63,7 @@ internal static class NativeApi
     public static extern void DeleteIterator(IntPtr iterator);
 
     [DllImport(Engine, EntryPoint = "TessResultIteratorConfidence")]
-    public static extern float MeasureQuery(IntPtr iterator, Query level);
+    public static extern float GetConfidence(IntPtr iterator, Query level);
 
     [DllImport(Engine)]
     private static extern IntPtr TessResultIteratorGetUTF8Text(IntPtr iterator, Query level);
@@ -132,7 +132,7 @@ internal static class NativeApi
         return ReadText(TessBaseAPIGetStringVariable(handle, name));
     }
 
-    public static string DescribeQuery(IntPtr iterator, Query level)
+    public static string GetText(IntPtr iterator, Query level)
     {
         IntPtr text = TessResultIteratorGetUTF8Text(iterator, level);
         try

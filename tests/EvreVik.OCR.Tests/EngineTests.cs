@@ -28,7 +28,7 @@ public class EngineTests
     {
         using (NativeHandleWrapper found = result.GetResults())
         {
-            return found.Describe(query).Trim();
+            return found.GetText(query).Trim();
         }
     }
 
@@ -85,9 +85,9 @@ public class EngineTests
         using (ScanResult result = engine.ScanBitmap(bitmap))
         using (NativeHandleWrapper found = result.GetResults())
         {
-            Assert.Equal("HELLO WORLD", found.Describe(Query.Block).Trim());
-            Assert.Equal("HELLO", found.Describe(Query.Word));
-            Assert.InRange(found.Measure(Query.Word), 50f, 100f);
+            Assert.Equal("HELLO WORLD", found.GetText(Query.Block).Trim());
+            Assert.Equal("HELLO", found.GetText(Query.Word));
+            Assert.InRange(found.GetConfidence(Query.Word), 50f, 100f);
             int level;
             Assert.True(engine.TryGetInt("log_level", out level));
             Assert.Equal((int)engine.GetPriority(), level);

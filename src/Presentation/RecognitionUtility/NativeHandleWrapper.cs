@@ -10,16 +10,16 @@ namespace NativeWrappers
         {
         }
 
-        public float Measure(
+        public float GetConfidence(
           Query query)
         {
-            return NativeApi.MeasureQuery(this.Handle, query);
+            return NativeApi.GetConfidence(this.Handle, query);
         }
 
-        public string Describe(
+        public string GetText(
           Query query)
         {
-            return NativeApi.DescribeQuery(this.Handle, query);
+            return NativeApi.GetText(this.Handle, query);
         }
     }
 }
