@@ -119,7 +119,7 @@ namespace BitmapConversion2
                     byte alpha = *pixel++;
                     PixelBuffer.SetPixel(
                         targetRow, x,
-                        PixelFormats.PixelOperations.PackArgb(red, green, blue, alpha)
+                        PixelFormats.PixelOperations.PackRgba(red, green, blue, alpha)
                     );
                 }
             }
@@ -140,7 +140,7 @@ namespace BitmapConversion2
                     byte red = *pixel++;
                     PixelBuffer.SetPixel(
                         targetRow, x,
-                        PixelFormats.PixelOperations.PackArgb(red, green, blue, 255)
+                        PixelFormats.PixelOperations.PackRgba(red, green, blue, 255)
                     );
                 }
             }

@@ -125,7 +125,7 @@ namespace PixelFormats
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static UInt32 Rgb555ToArgb(UInt32 color) { 
+        public static UInt32 Rgb555ToRgba(UInt32 color) { 
   			UInt32 red= ( color &    0x7c00 ) >> 10;
   			UInt32 green= ( color &     0x3e0 ) >>  5;
   			UInt32 blue= ( color &      0x1f );
@@ -141,7 +141,7 @@ namespace PixelFormats
 
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static UInt32 Rgb565ToArgb(UInt32 color) {
+		public static UInt32 Rgb565ToRgba(UInt32 color) {
 		  UInt32 red = ( color & 0xf800 ) >> 11;
   		  UInt32 green = ( color &  0x7e0 ) >>  5;
   		  UInt32 blue = ( color &   0x1f );
@@ -155,7 +155,7 @@ namespace PixelFormats
  
  
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static UInt32 Argb1555ToArgb( UInt32 color) {
+		public static UInt32 Argb1555ToRgba( UInt32 color) {
   			UInt32 alpha = ( color & 0x8000 ) >> 15;
   			UInt32 red = ( color & 0x7c00 ) >> 10;
   			UInt32 green = ( color &  0x3e0 ) >>  5;
@@ -172,7 +172,7 @@ namespace PixelFormats
 
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static UInt32 PackArgb(Byte red, Byte green, Byte blue, Byte alpha) {
+		public static UInt32 PackRgba(Byte red, Byte green, Byte blue, Byte alpha) {
 	  			return 
       			( (UInt32)red << 24 ) |
       			( (UInt32)green << 16 ) |

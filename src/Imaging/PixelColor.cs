@@ -19,7 +19,7 @@ internal struct PixelColor
 
     public static explicit operator PixelColor(Color color)
     {
-        return new PixelColor(PixelFormats.PixelOperations.PackArgb(color.R, color.G, color.B, color.A));
+        return new PixelColor(PixelFormats.PixelOperations.PackRgba(color.R, color.G, color.B, color.A));
     }
 
     public static explicit operator Color(PixelColor color)

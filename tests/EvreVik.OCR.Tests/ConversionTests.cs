@@ -30,7 +30,7 @@ public class ConversionTests
             {
                 Assert.Equal(32, image.GetDepth());
                 uint pixel = Row(image.GetPixelBuffer(), 1)[2];
-                Assert.Equal(PixelOperations.PackArgb(10, 20, 30, (byte)alpha), pixel);
+                Assert.Equal(PixelOperations.PackRgba(10, 20, 30, (byte)alpha), pixel);
             }
         }
     }
@@ -94,7 +94,7 @@ public class ConversionTests
     {
         using (ImageData image = ImageData.Create(3, 2, 32))
         {
-            PixelBuffer.SetPixel(Row(image.GetPixelBuffer(), 1), 2, PixelOperations.PackArgb(10, 20, 30, 7));
+            PixelBuffer.SetPixel(Row(image.GetPixelBuffer(), 1), 2, PixelOperations.PackRgba(10, 20, 30, 7));
             BitmapConversion.BitmapConverter converter = new BitmapConversion.BitmapConverter();
             converter.InvertAlpha = invertAlpha;
             using (Bitmap bitmap = converter.ToBitmap(image))

@@ -32,10 +32,10 @@ public class RulesTests
             Assert.Equal(0xA, PixelOperations.GetNibble(bytes, 1));
         }
 
-        Assert.Equal(0xFF0000FFu, PixelOperations.Rgb555ToArgb(0x7C00));
-        Assert.Equal(0x00FF00FFu, PixelOperations.Rgb565ToArgb(0x07E0));
-        Assert.Equal(0x0000FFFFu, PixelOperations.Argb1555ToArgb(0x801F));
-        Assert.Equal(0x0000FF00u, PixelOperations.Argb1555ToArgb(0x001F));
+        Assert.Equal(0xFF0000FFu, PixelOperations.Rgb555ToRgba(0x7C00));
+        Assert.Equal(0x00FF00FFu, PixelOperations.Rgb565ToRgba(0x07E0));
+        Assert.Equal(0x0000FFFFu, PixelOperations.Argb1555ToRgba(0x801F));
+        Assert.Equal(0x0000FF00u, PixelOperations.Argb1555ToRgba(0x001F));
     }
 
     [Fact]
