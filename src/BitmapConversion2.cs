@@ -62,7 +62,7 @@ namespace BitmapConversion2
         		ColorPalette colorPalette = bitmap.Palette;
         
         		Color[] entries = colorPalette.Entries;
-        		Palette palette = Palette.Create(image.GetPaletteSize());
+        		Palette palette = Palette.Create(image.GetDepth());
         		try {
             		for (int i = 0; i < entries.Length; ++i) {
                 		if (!palette.TryAddColor((PixelColor)entries[i])) {
@@ -156,7 +156,7 @@ namespace BitmapConversion2
                 uint* targetRow = (uint*)target.GetData().ToPointer() + row * target.GetWordsPerLine();
                 for (int x = 0; x < width; ++x) {
                     byte index = *sourceRow++;
-                    PixelBuffer.SetIndex(targetRow, x, index);
+                    PixelBuffer.SetDataByte(targetRow, x, index);
                 }
             }
         }
@@ -171,7 +171,7 @@ namespace BitmapConversion2
                 uint* targetRow = (uint*)target.GetData().ToPointer() + row * target.GetWordsPerLine();
                 for (int x = 0; x < byteCount; ++x) {
                     byte value = PixelFormats.PixelOperations.GetByte(sourceRow, x);
-                    PixelBuffer.SetIndex(targetRow, x, value);
+                    PixelBuffer.SetDataByte(targetRow, x, value);
                 }
             }
         }

@@ -45,14 +45,6 @@ internal class ImageData : Disposables.DisposableBase
     }
 
     /// <summary>
-    /// Gets what <see cref="Palette.Create"/> takes for this image: its depth.
-    /// </summary>
-    public int GetPaletteSize()
-    {
-        return this.GetDepth();
-    }
-
-    /// <summary>
     /// Sets the palette of this image, which takes it over.
     /// </summary>
     public void SetPalette(Palette palette)

@@ -33,7 +33,7 @@ internal class PixelBuffer
     /// <summary>
     /// Sets one byte of the row: an 8-bit pixel, or eight 1-bit pixels.
     /// </summary>
-    public static unsafe void SetIndex(uint* row, int x, byte value)
+    public static unsafe void SetDataByte(uint* row, int x, byte value)
     {
         ((byte*)row)[x ^ 3] = value;
     }

@@ -109,7 +109,7 @@ public class ConversionTests
     {
         using (ImageData image = ImageData.Create(3, 1, 8))
         {
-            PixelBuffer.SetIndex(Row(image.GetPixelBuffer(), 0), 1, 51);
+            PixelBuffer.SetDataByte(Row(image.GetPixelBuffer(), 0), 1, 51);
             using (Bitmap bitmap = new BitmapConversion.BitmapConverter().ToBitmap(image))
             {
                 Assert.Equal(Color.FromArgb(255, 51, 51, 51), bitmap.GetPixel(1, 0));
