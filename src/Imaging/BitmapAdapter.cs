@@ -7,6 +7,6 @@ internal static class BitmapAdapter
 {
     public static ImageData FromBitmap(Bitmap bitmap)
     {
-        return new BitmapConversion2.BitmapConverter().Convert(bitmap);
+        return new BitmapConversion.BitmapConverter().Convert(bitmap);
     }
 }

@@ -5,15 +5,12 @@ using System.Drawing.Imaging;
 using System.Drawing;
 
 
-namespace BitmapConversion2
+namespace BitmapConversion
 {
-    internal class BitmapConverter
+    internal partial class BitmapConverter
     {
         #region Methods
         
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public BitmapConverter() {
-        }
         	[MethodImpl(MethodImplOptions.NoInlining)]
         	public ImageData Convert(Bitmap bitmap) {
         		int bitsPerPixel = GetTargetBitsPerPixel(bitmap.PixelFormat);

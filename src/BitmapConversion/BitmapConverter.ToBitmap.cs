@@ -7,7 +7,7 @@ namespace BitmapConversion
     /// <summary>
     /// Create a <see cref="System.Drawing.Bitmap"/> from a <see cref="ImageData"/>.
     /// </summary>
-    internal class BitmapConverter
+    internal partial class BitmapConverter
     {
         private bool invertAlpha;
 
