@@ -9,22 +9,22 @@ namespace BitmapConversion
     /// </summary>
     internal partial class BitmapConverter
     {
-        private bool invertAlpha;
+        private bool includeAlpha;
 
         internal BitmapConverter()
         {
-            this.invertAlpha = false;
+            this.includeAlpha = false;
         }
 
-        public bool InvertAlpha
+        public bool IncludeAlpha
         {
             get
             {
-                return this.invertAlpha;
+                return this.includeAlpha;
             }
             set
             {
-                this.invertAlpha = value;
+                this.includeAlpha = value;
             }
         }
 
@@ -50,7 +50,7 @@ namespace BitmapConversion
 
                 if (depth == 32)
                 {
-                    this.Copy32BppPixels(pixels, bitmapData, (this.invertAlpha == true ? 0 : 255));
+                    this.Copy32BppPixels(pixels, bitmapData, (this.includeAlpha ? 0 : 255));
                 }
                 else if (depth == 16)
                 {

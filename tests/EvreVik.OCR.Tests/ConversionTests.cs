@@ -90,13 +90,13 @@ public class ConversionTests
     [Theory]
     [InlineData(false, 255)]
     [InlineData(true, 7)]
-    public unsafe void ConvertsImageDataToBitmap(bool invertAlpha, int alpha)
+    public unsafe void ConvertsImageDataToBitmap(bool includeAlpha, int alpha)
     {
         using (ImageData image = ImageData.Create(3, 2, 32))
         {
             PixelBuffer.SetPixel(Row(image.GetPixelBuffer(), 1), 2, PixelOperations.PackRgba(10, 20, 30, 7));
             BitmapConversion.BitmapConverter converter = new BitmapConversion.BitmapConverter();
-            converter.InvertAlpha = invertAlpha;
+            converter.IncludeAlpha = includeAlpha;
             using (Bitmap bitmap = converter.ToBitmap(image))
             {
                 Assert.Equal(Color.FromArgb(alpha, 10, 20, 30), bitmap.GetPixel(2, 1));
