@@ -27,7 +27,7 @@ namespace Disposables
         ~DisposableBase()
         {
             Dispose(false);
-            Trace.TraceWarning(string.Format((ResourceStrings.GetString(298)), this));
+            Trace.TraceWarning(string.Format(ResourceStrings.GetString(298), this));
         }
 
         #endregion

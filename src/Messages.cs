@@ -15,7 +15,7 @@ namespace Messages
             String message = string.Format(format, messageArgs);
             String codeText = FormatCode(code);
             return String.Format(
-    		(ResourceStrings.GetString(352)), 
+    		ResourceStrings.GetString(352), 
                                     message,
                                     codeText);
         }
@@ -24,7 +24,7 @@ namespace Messages
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string FormatCode(Int32 code) {
             return String.Format(
-		    (ResourceStrings.GetString(406)), 
+		    ResourceStrings.GetString(406), 
 				                    code);
         }
         #endregion

@@ -51,7 +51,7 @@ namespace PixelFormats
                     return 64;
             }
 
-            throw new ArgumentException(string.Format((ResourceStrings.GetString(0)), bitmap.PixelFormat), (ResourceStrings.GetString(108)));
+            throw new ArgumentException(string.Format(ResourceStrings.GetString(0), bitmap.PixelFormat), ResourceStrings.GetString(108));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

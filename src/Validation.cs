@@ -16,7 +16,7 @@ namespace Validation
         {
             if (value == null)
             {
-                throw new ArgumentException(string.Format((ResourceStrings.GetString(514)), value));
+                throw new ArgumentException(string.Format(ResourceStrings.GetString(514), value));
             }
         }
 
@@ -27,7 +27,7 @@ namespace Validation
         {
             if (!string.IsNullOrEmpty(value))
             {
-                throw new ArgumentException(string.Format((ResourceStrings.GetString(514)), value));
+                throw new ArgumentException(string.Format(ResourceStrings.GetString(514), value));
             }
         }
 

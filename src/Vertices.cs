@@ -1,7 +1,5 @@
 using System.Runtime.CompilerServices;
 
-
-
 namespace Vertices
 {
     internal struct ColoredVertex

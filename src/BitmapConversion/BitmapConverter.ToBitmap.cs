@@ -34,7 +34,6 @@ namespace BitmapConversion
             int depth = image.GetDepth();
             Bitmap bitmap = new Bitmap(image.GetWidth(), image.GetHeight(), format);
             BitmapData bitmapData = null;
-            PixelBuffer pixels = null;
             try
             {
                 if ((format & PixelFormat.Indexed) == PixelFormat.Indexed)
@@ -42,7 +41,7 @@ namespace BitmapConversion
                     this.ApplyPalette(image, bitmap);
                 }
 
-                pixels = image.GetPixelBuffer();
+                PixelBuffer pixels = image.GetPixelBuffer();
                 bitmapData = bitmap.LockBits(
                     new Rectangle(0, 0, bitmap.Width, bitmap.Height),
                     ImageLockMode.WriteOnly,
@@ -94,8 +93,7 @@ namespace BitmapConversion
                 uint* sourceLine = (uint*)((byte*)source.GetData() + (row * source.GetWordsPerLine()) * 4);
                 for (int column = 0; column < width; column++)
                 {
-                    PixelColor color;
-                    color = PixelColor.FromRgba(*(sourceLine + column));
+                    PixelColor color = PixelColor.FromRgba(*(sourceLine + column));
                     byte* pixel = targetLine + (column << 2);
                     *(pixel + 0) = color.GetBlue();
                     *(pixel + 1) = color.GetGreen();

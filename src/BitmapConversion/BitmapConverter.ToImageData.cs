@@ -17,7 +17,6 @@ namespace BitmapConversion
         		ImageData image = ImageData.Create(bitmap.Width, bitmap.Height, bitsPerPixel);
         
         		BitmapData data = null;
-        		PixelBuffer buffer = null;
         
         		try {
         			if ((bitmap.PixelFormat & PixelFormat.Indexed) == PixelFormat.Indexed) {
@@ -26,7 +25,7 @@ namespace BitmapConversion
         
         			data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadOnly, bitmap.PixelFormat);
         
-        			buffer = image.GetPixelBuffer();
+        			PixelBuffer buffer = image.GetPixelBuffer();
         
         			if (data.PixelFormat == PixelFormat.Format32bppArgb) {
             			Convert32bppArgb(data, buffer);
@@ -63,7 +62,7 @@ namespace BitmapConversion
         		try {
             		for (int i = 0; i < entries.Length; ++i) {
                 		if (!palette.TryAddColor((PixelColor)entries[i])) {
-                    		throw new InvalidOperationException(string.Format((ResourceStrings.GetString(124)), i));
+                    		throw new InvalidOperationException(string.Format(ResourceStrings.GetString(124), i));
                 		}
             		}
         
@@ -77,8 +76,7 @@ namespace BitmapConversion
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         private int GetTargetBitsPerPixel(PixelFormat pixelFormat) {
-        	PixelFormat format = pixelFormat;
-        	switch (format) {
+        	switch (pixelFormat) {
             	case PixelFormat.Format1bppIndexed: {
                     	return 1;
                 	}
@@ -93,7 +91,7 @@ namespace BitmapConversion
                 	}
         
             	default: {
-                		string message = string.Format((ResourceStrings.GetString(194)), pixelFormat);
+                		string message = string.Format(ResourceStrings.GetString(194), pixelFormat);
                     	throw new InvalidOperationException(message);
                 	}
         

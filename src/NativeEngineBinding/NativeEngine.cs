@@ -232,7 +232,7 @@ namespace NativeEngineBinding {
                     dataPath = dataPath.Substring(0, (dataPath.Length - 1));
                 }
             }
-            if ((global::NativeApi.InitEngine(handle, dataPath, language, ((int)(mode)), global::System.IntPtr.Zero, 0, global::System.IntPtr.Zero, global::System.IntPtr.Zero, global::System.UIntPtr.Zero, 0) != 0)) {
+            if (global::NativeApi.InitEngine(handle, dataPath, language, (int)mode, global::System.IntPtr.Zero, 0, global::System.IntPtr.Zero, global::System.IntPtr.Zero, global::System.UIntPtr.Zero, 0) != 0) {
                 handle = new global::System.Runtime.InteropServices.HandleRef(this, global::System.IntPtr.Zero);
                 global::System.GC.SuppressFinalize(this);
                 throw new global::NativeEngineExceptions.NativeEngineException(global::Messages.MessageFormatter.FormatMessage(1, global::ResourceStrings.GetString(3710), new object[0]));
