@@ -124,7 +124,7 @@ namespace NativeEngineBinding {
         /// <returns>`true` if the engine accepted the value; otherwise, `false`.</returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetVariable(string key, string value) {
-            return !(global::NativeApi.SetVariable(handle, key, value) == 0);
+            return global::NativeApi.SetVariable(handle, key, value) != 0;
         }
         
         /// <summary>
@@ -136,7 +136,7 @@ namespace NativeEngineBinding {
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetBoolVariable(string key, bool value) {
             string text = value ? global::ResourceStrings.GetString(3674) : global::ResourceStrings.GetString(3660);
-            return !(global::NativeApi.SetVariable(handle, key, text) == 0);
+            return global::NativeApi.SetVariable(handle, key, text) != 0;
         }
         
         /// <summary>
@@ -148,7 +148,7 @@ namespace NativeEngineBinding {
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetIntVariable(string key, int value) {
             string text = value.ToString(global::ResourceStrings.GetString(3686), global::System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
-            return !(global::NativeApi.SetVariable(handle, key, text) == 0);
+            return global::NativeApi.SetVariable(handle, key, text) != 0;
         }
         
         /// <summary>
@@ -160,7 +160,7 @@ namespace NativeEngineBinding {
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetDoubleVariable(string key, double value) {
             string text = value.ToString(global::ResourceStrings.GetString(3692), global::System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
-            return !(global::NativeApi.SetVariable(handle, key, text) == 0);
+            return global::NativeApi.SetVariable(handle, key, text) != 0;
         }
         
         /// <summary>
@@ -171,7 +171,7 @@ namespace NativeEngineBinding {
         /// <returns>`true` if the engine accepted the value; otherwise, `false`.</returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool SetVariableWide(string key, string value) {
-            return !(global::NativeApi.SetVariableWide(handle, key, value) == 0);
+            return global::NativeApi.SetVariableWide(handle, key, value) != 0;
         }
         
         /// <summary>
@@ -184,7 +184,7 @@ namespace NativeEngineBinding {
         public bool TryGetBool(string key, out bool value) {
             int raw;
             if ((global::NativeApi.GetBoolVariable(handle, key, out raw) != 0)) {
-                value = !(raw == 0);
+                value = raw != 0;
                 return true;
             }
             value = false;
@@ -199,7 +199,7 @@ namespace NativeEngineBinding {
         /// <returns>`true` if the property is known to the engine; otherwise, `false`.</returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool TryGetInt(string key, out int value) {
-            return !(global::NativeApi.GetIntVariable(handle, key, out value) == 0);
+            return global::NativeApi.GetIntVariable(handle, key, out value) != 0;
         }
         
         /// <summary>
@@ -210,7 +210,7 @@ namespace NativeEngineBinding {
         /// <returns>`true` if the property is known to the engine; otherwise, `false`.</returns>
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool TryGetDouble(string key, out double value) {
-            return !(global::NativeApi.GetDoubleVariable(handle, key, out value) == 0);
+            return global::NativeApi.GetDoubleVariable(handle, key, out value) != 0;
         }
         
         /// <summary>
@@ -222,7 +222,7 @@ namespace NativeEngineBinding {
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public bool TryGetString(string key, out string value) {
             value = global::NativeApi.GetStringVariable(handle, key);
-            return !(value == null);
+            return value != null;
         }
         
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
